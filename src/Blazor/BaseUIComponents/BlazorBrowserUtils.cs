@@ -11,7 +11,7 @@ public static partial class BlazorBrowserUtils
  /// <summary>
  /// The module name equals the constant's own name.
  /// </summary>
- private const string BrowserDynamicFileLoaderModule = nameof(BrowserDynamicFileLoaderModule);
+ private const string BrowserDynamicFileLoader = nameof(BrowserDynamicFileLoader);
 
  private static readonly List<string> LoadedJsImportModule = [];
 
@@ -243,7 +243,7 @@ public static partial class BlazorBrowserUtils
  /// </summary>
  private static async ValueTask InitializeDynamicFileLoader(CancellationToken cancellationToken = default)
  {
-  await ImportAsync(BrowserDynamicFileLoaderModule, "../_content/Substantive.Blazor.BaseUIComponents/dist/js/DynamicFileLoader.bundle.js", cancellationToken).ConfigureAwait(false);
+  await ImportAsync(BrowserDynamicFileLoader, "../_content/Substantive.Blazor.BaseUIComponents/dist/js/DynamicFileLoader.bundle.js", cancellationToken).ConfigureAwait(false);
  }
 
  /// <summary>
