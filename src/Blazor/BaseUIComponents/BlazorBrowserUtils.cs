@@ -130,6 +130,8 @@ public static partial class BlazorBrowserUtils
   {
    if (LoadedJavaScriptFile.Contains(scriptSrc, StringComparer.OrdinalIgnoreCase))
    {
+    // Unload and remove the entry as it was tracked, whatever the caller's letter case.
+    scriptSrc = LoadedJavaScriptFile.Find(tracked => string.Equals(tracked, scriptSrc, StringComparison.OrdinalIgnoreCase))!;
     try
     {
      // Wrap the removal in a timeout or check
@@ -224,6 +226,7 @@ public static partial class BlazorBrowserUtils
    // the exception propagates after the lock is released.
    if (LoadedCssFile.Contains(src, StringComparer.OrdinalIgnoreCase))
    {
+    src = LoadedCssFile.Find(tracked => string.Equals(tracked, src, StringComparison.OrdinalIgnoreCase))!;
     await UnloadCSSFileInternalAsync(src).ConfigureAwait(false);
     LoadedCssFile.Remove(src);
    }

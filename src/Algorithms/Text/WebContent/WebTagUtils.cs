@@ -8,7 +8,7 @@ namespace Substantive.Algorithms.Text.WebContent {
         /// <summary>
         /// Regular expression for matching valid hex color codes in CSS.
         /// </summary>
-        [GeneratedRegex("^#(?:[0-9a-fA-F]{3}){1,2}$", RegexOptions.Multiline, 100)]
+        [GeneratedRegex("^#(?:[0-9a-fA-F]{3}){1,2}$", RegexOptions.None, 100)]
         public static partial Regex HexColorRegex();
         /// <summary>
         /// Regular expression for matching valid HTML tags.
