@@ -253,19 +253,19 @@ public static partial class BlazorBrowserUtils
  /// Returns a JS Promise marshalled as Task&lt;bool&gt;. The boolean is the loader's own success
  /// flag.
  /// </summary>
- [JSImport("loadJavaScriptFile", "BrowserDynamicFileLoader")]
+ [JSImport("loadJavaScriptFile", BrowserDynamicFileLoader)]
  [return: JSMarshalAs<JSType.Promise<JSType.Boolean>>]
  private static partial Task<bool> LoadJavaScriptFileInternalAsync([StringSyntax(StringSyntaxAttribute.Uri)] string scriptSrc, string scriptType = "text/javascript", bool async = false, bool defer = false);
 
- [JSImport("unloadJavaScriptFile", "BrowserDynamicFileLoader")]
+ [JSImport("unloadJavaScriptFile", BrowserDynamicFileLoader)]
  [return: JSMarshalAs<JSType.Promise<JSType.Void>>]
  private static partial Task UnloadJavaScriptFileInternalAsync([StringSyntax(StringSyntaxAttribute.Uri)] string scriptSrc);
 
- [JSImport("loadCSSFile", "BrowserDynamicFileLoader")]
+ [JSImport("loadCSSFile", BrowserDynamicFileLoader)]
  [return: JSMarshalAs<JSType.Promise<JSType.Boolean>>]
  private static partial Task<bool> LoadCSSFileInternalAsync([StringSyntax(StringSyntaxAttribute.Uri)] string src);
 
- [JSImport("unloadCSSFile", "BrowserDynamicFileLoader")]
+ [JSImport("unloadCSSFile", BrowserDynamicFileLoader)]
  [return: JSMarshalAs<JSType.Promise<JSType.Void>>]
  private static partial Task UnloadCSSFileInternalAsync([StringSyntax(StringSyntaxAttribute.Uri)] string scriptSrc);
 #endregion
