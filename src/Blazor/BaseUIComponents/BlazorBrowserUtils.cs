@@ -191,7 +191,7 @@ public static partial class BlazorBrowserUtils
   // against an imported module.
   await InitializeDynamicFileLoader(cancellationToken).ConfigureAwait(false);
 
-  // CSS must be processed sequentially using the ReadLockCSS.
+  // CSS must be processed sequentially using the ReadLockCss.
   await ReadLockCss.WaitAsync(cancellationToken).ConfigureAwait(false);
 
   bool success;
@@ -267,6 +267,6 @@ public static partial class BlazorBrowserUtils
 
  [JSImport("unloadCSSFile", BrowserDynamicFileLoader)]
  [return: JSMarshalAs<JSType.Promise<JSType.Void>>]
- private static partial Task UnloadCSSFileInternalAsync([StringSyntax(StringSyntaxAttribute.Uri)] string scriptSrc);
+ private static partial Task UnloadCSSFileInternalAsync([StringSyntax(StringSyntaxAttribute.Uri)] string src);
 #endregion
 }
